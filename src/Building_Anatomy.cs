@@ -67,7 +67,7 @@ namespace TALBELIO
         {
             StringBuilder stringBuilder = new StringBuilder();
             // For example, progress 1500 gives 1500 / 3000 = 0.5, shown as 50%.
-            stringBuilder.Append("处理进度".Translate() + ": " + Math.Round((double)(this.progress / 3000f), 4) * 100 + "%");
+            stringBuilder.Append("处理进度".Translate() + ": " + Math.Round(this.progress / 3000f, 4) * 100 + "%");
             return stringBuilder.ToString();
         }
 
@@ -99,8 +99,7 @@ namespace TALBELIO
         public override void Tick()
         {
             base.Tick();
-            bool flag = Find.TickManager.TicksGame % 60 == 0;
-            if (flag && this.IsPowerOn())
+            if (Find.TickManager.TicksGame % 60 == 0 && this.IsPowerOn())
             {
                 if (this.isrunning)
                 {
@@ -131,15 +130,13 @@ namespace TALBELIO
                                 // list also leaves the torso's inner parts untouched.
                                 foreach (string partName in this.bodyPartsToAffect)
                                 {
-                                    BodyPartRecord convertPart;
-                                    convertPart = part;
-                                    if (convertPart.def.defName.Equals(partName))
+                                    if (part.def.defName.Equals(partName))
                                     {
-                                        bodyParts.Add(convertPart);
+                                        bodyParts.Add(part);
                                     }
-                                    if (convertPart.def.defName.Equals("Torso"))
+                                    if (part.def.defName.Equals("Torso"))
                                     {
-                                        torso = convertPart;
+                                        torso = part;
                                     }
                                 }
                             }

@@ -15,19 +15,19 @@ namespace TALBELIO
         private bool isrunning = false;//是否正在进行
 
         //Power
-        private CompPowerTrader PowerValue;
+        private CompPowerTrader powerComp;
 
         public List<string> bodyPartsToAffect;
 
         public override void SpawnSetup(Map map)
         {
             base.SpawnSetup(map);
-            PowerValue = base.GetComp<CompPowerTrader>();
+            powerComp = base.GetComp<CompPowerTrader>();
 
-            Comp_AnatomyBuilding compLimbOperator = base.GetComp<Comp_AnatomyBuilding>();
-            if (compLimbOperator.props is CompProperties_AnatomyBuilding)
+            Comp_AnatomyBuilding compAnatomy = base.GetComp<Comp_AnatomyBuilding>();
+            if (compAnatomy.props is CompProperties_AnatomyBuilding)
             {
-                this.bodyPartsToAffect = ((CompProperties_AnatomyBuilding)compLimbOperator.props).bodyPartsToAffect;
+                this.bodyPartsToAffect = ((CompProperties_AnatomyBuilding)compAnatomy.props).bodyPartsToAffect;
                 return;
             }
             // If this runs, bodyPartsToAffect stays unset.
@@ -43,21 +43,21 @@ namespace TALBELIO
 
         public static Building_Anatomy FindAnatomytFor(Pawn p, Pawn traveler)
         {
-            var autoDocks = from def in DefDatabase<ThingDef>.AllDefs
+            var anatomyDefs = from def in DefDatabase<ThingDef>.AllDefs
                             where typeof(Building_Anatomy).IsAssignableFrom(def.thingClass)
                             select def;
             // This returns the closest empty casket of the first def that has one reachable, not
             // the closest across all defs.
-            foreach (ThingDef current in autoDocks)
+            foreach (ThingDef current in anatomyDefs)
             {
                 // The search starts at p's position but uses traveler's pathing.
-                var dock = (Building_Anatomy)GenClosest.ClosestThingReachable(p.Position, p.Map, ThingRequest.ForDef(current), PathEndMode.InteractionCell, TraverseParms.For(traveler, Danger.Deadly, TraverseMode.PassDoors, false), 9999f, (Thing x) =>
+                var casket = (Building_Anatomy)GenClosest.ClosestThingReachable(p.Position, p.Map, ThingRequest.ForDef(current), PathEndMode.InteractionCell, TraverseParms.For(traveler, Danger.Deadly, TraverseMode.PassDoors, false), 9999f, (Thing x) =>
                      {
                          return ((Building_Anatomy)x).GetInnerContainer().Count == 0;
                      }, null, 100, false);
-                if (dock != null)
+                if (casket != null)
                 {
-                    return dock;
+                    return casket;
                 }
             }
             return null;
@@ -74,7 +74,7 @@ namespace TALBELIO
         //检查电源
         public bool IsPowerOn()
         {
-            if (this.PowerValue != null && this.PowerValue.PowerOn)
+            if (this.powerComp != null && this.powerComp.PowerOn)
             {
                 return true;
             }
